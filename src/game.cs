@@ -21,6 +21,8 @@ namespace zalvinia
         public game(start _db)
         {
             DB = _db;
+            // Each question plays its looping game sound.
+            BGW.DoWork += (s, e) => DB.player("game", false, false);
         }
 
         public void GameStart(bool fort, int q)

@@ -57,7 +57,7 @@ namespace zalvinia
         public DateTime timeNow;
         public DateTime timeStart;
         public SoundPlayer pl = null;
-        public BackgroundWorker BGWorker = new BackgroundWorker();
+        public BackgroundWorker BGWorker = new BackgroundWorker() { WorkerSupportsCancellation = true };
         public string iq = "";
         public int hardIq = 5;
         public string iq2 = "";
@@ -93,7 +93,7 @@ namespace zalvinia
         public TextBox txtQuestion = null;
         public TextBox txtResult = null;
 
-        public start(System.Windows.Forms.Control.ControlCollection flp, System.Windows.Forms.Control.ControlCollection tlp, string _titel, Dictionary<string, string> _sprache, SortedList<string, Dictionary<int, string[]>> _all, string[,] _categories, bool _sound, bool _sound2)
+        public start(System.Windows.Forms.Control.ControlCollection flp, System.Windows.Forms.Control.ControlCollection tlp, string _titel, Dictionary<string, string> _sprache, SortedList<string, Dictionary<int, string[]>> _all, string[,] _categories, bool _sound, bool _sound2) : this()
         {
             foreach (Control c in tlp)
             {
@@ -140,6 +140,7 @@ namespace zalvinia
 
         public start()
         {
+            BGWorker.DoWork += BGW_DoWork;
         }
 
         /// <summary>

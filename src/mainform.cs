@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+namespace zalvinia
+{
+    /// <summary>
+    /// The main window. start finds the controls of its two panels by name; start and game play the
+    /// game, and this window hands the player's clicks and keys on to them.
+    /// </summary>
+    public class mainform : Form
+    {
+        /// <summary>
+        /// A rated game is running.
+        /// </summary>
+        public static bool runrang = false;
+        /// <summary>
+        /// The money that one answer wins or loses.
+        /// </summary>
+        public static int money_for_answer = 100;
+
+        public start DB;
+        public game G;
+
+        private FlowLayoutPanel flowLayoutPanel1;
+        private TableLayoutPanel tableLayoutPanel1;
+        private Button btnStart, btnNext, btnRang, btnReport;
+        private Button btnA, btnB, btnC, btnD, btnShanti, btnQuestion, btnError;
+        private TextBox txtA, txtB, txtC, txtD, txtQuestion, txtResult;
+        private Label lblCategory, lblQuestion, lblResult;
+        private ListView lstCategory;
+
+        public mainform()
+        {
+            this.InitializeComponent();
+            this.DB = new start(this.flowLayoutPanel1.Controls, this.tableLayoutPanel1.Controls, Application.ProductName, null, new SortedList<string, Dictionary<int, string[]>>(), null, false, false);
+            Program.test = this.DB;
+            this.DB.DBCheck();
+            this.DB._all(this.DB._stream("questions.xml", true), null);
+            // The questions that the player added with maske.
+            if (File.Exists(this.DB.titel.ToLower() + ".xml"))
+                this.DB._all(null, this.DB.titel.ToLower() + ".xml");
+            this.G = new game(this.DB);
+            this.Text = this.DB.titel;
+            this.DB._categories();
+            this.DB.bingo();
+            this.DB.labels("start");
+        }
+
+        private void btnStart_Click(object sender, EventArgs e)
+        {
+            // At a round's end the button leads back to the start screen.
+            if (this.btnStart.Text.Equals(this.DB.sprache["btnStart2"]))
+            {
+                this.DB.labels("start");
+                return;
+            }
+            // A new game counts every question of the bank again.
+            this.DB.categories2();
+            this.G.GameStart(false, 0);
+        }
+
+        private void btnNext_Click(object sender, EventArgs e)
+        {
+            this.DB._versuch++;
+            this.G.GameStart(true, 0);
+        }
+
+        private void btnAnswer_Click(object sender, EventArgs e)
+        {
+            this.G.antwort((int)((Control)sender).Tag);
+        }
+
+        private void txtAnswer_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+                this.G.antwort((int)((Control)sender).Tag);
+            }
+        }
+
+        private T Add<T>(T c, string name, int row, int column = 0, int span = 3) where T : Control
+        {
+            c.Name = name;
+            c.Dock = DockStyle.Fill;
+            this.tableLayoutPanel1.Controls.Add(c, column, row);
+            this.tableLayoutPanel1.SetColumnSpan(c, span);
+            return c;
+        }
+
+        private void InitializeComponent()
+        {
+            this.flowLayoutPanel1 = new FlowLayoutPanel();
+            this.tableLayoutPanel1 = new TableLayoutPanel();
+            this.SuspendLayout();
+
+            this.tableLayoutPanel1.Dock = DockStyle.Fill;
+            this.tableLayoutPanel1.ColumnCount = 3;
+            for (int i = 0; i < 3; i++)
+                this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.3f));
+            this.tableLayoutPanel1.RowCount = 15;
+            for (int i = 0; i < 15; i++)
+                this.tableLayoutPanel1.RowStyles.Add(i == 1 || i == 3 || i == 14 ? new RowStyle(SizeType.Percent, 33.3f) : new RowStyle(SizeType.AutoSize));
+
+            this.lblCategory = this.Add(new Label { AutoSize = true }, "lblCategory", 0);
+            this.lstCategory = this.Add(new ListView { CheckBoxes = true, View = View.Details, HeaderStyle = ColumnHeaderStyle.None, FullRowSelect = true, HideSelection = false, MultiSelect = false }, "lstCategory", 1);
+            this.lstCategory.Columns.Add(string.Empty);
+            this.lblQuestion = this.Add(new Label { AutoSize = true }, "lblQuestion", 2);
+            this.txtQuestion = this.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical }, "txtQuestion", 3);
+            Button[] answers = { this.btnA = new Button(), this.btnB = new Button(), this.btnC = new Button(), this.btnD = new Button() };
+            TextBox[] boxes = { this.txtA = new TextBox(), this.txtB = new TextBox(), this.txtC = new TextBox(), this.txtD = new TextBox() };
+            for (int i = 0; i < 4; i++)
+            {
+                // Tag holds the number that game.antwort() takes for the answer.
+                this.Add(answers[i], "btn" + "ABCD"[i], 4 + i).Tag = i + 1;
+                answers[i].AutoSize = true;
+                answers[i].Click += this.btnAnswer_Click;
+                this.Add(boxes[i], "txt" + "ABCD"[i], 8 + i).Tag = i + 1;
+                boxes[i].ReadOnly = true;
+                boxes[i].KeyDown += this.txtAnswer_KeyDown;
+            }
+            this.btnShanti = this.Add(new Button { Text = "50:50", AutoSize = true }, "btnShanti", 12, 0, 1);
+            this.btnQuestion = this.Add(new Button { AutoSize = true }, "btnQuestion", 12, 1, 1);
+            this.btnError = this.Add(new Button { AutoSize = true }, "btnError", 12, 2, 1);
+            this.lblResult = this.Add(new Label { AutoSize = true }, "lblResult", 13);
+            this.txtResult = this.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical }, "txtResult", 14);
+
+            this.flowLayoutPanel1.Dock = DockStyle.Bottom;
+            this.flowLayoutPanel1.AutoSize = true;
+            this.flowLayoutPanel1.Controls.AddRange(new Control[] {
+                this.btnStart = new Button { Name = "btnStart", AutoSize = true },
+                this.btnNext = new Button { Name = "btnNext", AutoSize = true },
+                this.btnRang = new Button { Name = "btnRang", AutoSize = true },
+                this.btnReport = new Button { Name = "btnReport", AutoSize = true } });
+            this.btnStart.Click += this.btnStart_Click;
+            this.btnNext.Click += this.btnNext_Click;
+
+            this.ClientSize = new Size(640, 520);
+            this.Controls.Add(this.tableLayoutPanel1);
+            this.Controls.Add(this.flowLayoutPanel1);
+            this.Name = "mainform";
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}
