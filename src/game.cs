@@ -23,6 +23,15 @@ namespace zalvinia
             DB = _db;
             // Each question plays its looping game sound.
             BGW.DoWork += (s, e) => DB.player("game", false, false);
+            // The time limit: a question left open for limit seconds counts as not answered.
+            if (DB.limit > 0)
+                timer.Interval = DB.limit * 1000;
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                unAnswer(0);
+                endAnswer();
+            };
         }
 
         public void GameStart(bool fort, int q)

@@ -42,10 +42,11 @@ namespace zalvinia
             // The questions that the player added with maske.
             if (File.Exists(this.DB.titel.ToLower() + ".xml"))
                 this.DB._all(null, this.DB.titel.ToLower() + ".xml");
-            this.G = new game(this.DB);
             this.Text = this.DB.titel;
             this.DB._categories();
             this.DB.bingo();
+            // After bingo(), which restores the time limit of a saved game.
+            this.G = new game(this.DB);
             this.DB.labels("start");
         }
 
@@ -57,8 +58,10 @@ namespace zalvinia
                 this.DB.labels("start");
                 return;
             }
-            // A new game counts every question of the bank again.
+            // A new game counts every question of the bank again, with all three helps.
             this.DB.categories2();
+            this.DB.btnShanti_visible = this.DB.btnQuestion_visible = true;
+            this.DB.buttonError = 0;
             this.G.GameStart(false, 0);
         }
 
@@ -66,6 +69,53 @@ namespace zalvinia
         {
             this.DB._versuch++;
             this.G.GameStart(true, 0);
+        }
+
+        private void btnReport_Click(object sender, EventArgs e)
+        {
+            string report = string.Empty;
+            foreach (KeyValuePair<string, string[]> detail in this.DB.details)
+                report += string.Format("{0}\r\n{1}: {2}\r\n{3}: {4}\r\n\r\n", detail.Key.Trim(), this.DB.sprache["txtYes"], detail.Value[0], this.DB.sprache["txtNo"], detail.Value[1]);
+            MessageBox.Show(report.Trim(), this.btnReport.Text.Replace("&", string.Empty));
+        }
+
+        /// <summary>
+        /// 50:50, once a game: hides two of the three wrong answers.
+        /// </summary>
+        private void btnShanti_Click(object sender, EventArgs e)
+        {
+            List<int> wrong = new List<int> { 1, 2, 3, 4 };
+            wrong.Remove(int.Parse(this.G.antw[0]));
+            wrong.RemoveAt(this.G.id(0, 3));
+            Control[] buttons = { this.btnA, this.btnB, this.btnC, this.btnD };
+            Control[] boxes = { this.txtA, this.txtB, this.txtC, this.txtD };
+            foreach (int answer in wrong)
+                buttons[answer - 1].Visible = boxes[answer - 1].Visible = false;
+            this.DB.btnShanti_visible = this.btnShanti.Visible = false;
+            this.txtQuestion.Focus();
+        }
+
+        /// <summary>
+        /// Changes the open question for another one, once a game. The round keeps its length.
+        /// </summary>
+        private void btnQuestion_Click(object sender, EventArgs e)
+        {
+            this.G.timer.Stop();
+            this.DB.change_question = this.G._question;
+            this.DB.tmpBingo.Remove(this.G._question);
+            this.DB.fQuestions.Remove(this.G._question);
+            this.DB.btnQuestion_visible = this.btnQuestion.Visible = false;
+            this.G.start();
+        }
+
+        /// <summary>
+        /// Second try, once a game: game.antwort() leaves the question open after a wrong answer.
+        /// </summary>
+        private void btnError_Click(object sender, EventArgs e)
+        {
+            this.DB.buttonError = 1;
+            this.btnError.Visible = false;
+            this.txtQuestion.Focus();
         }
 
         private void btnAnswer_Click(object sender, EventArgs e)
@@ -137,6 +187,10 @@ namespace zalvinia
                 this.btnReport = new Button { Name = "btnReport", AutoSize = true } });
             this.btnStart.Click += this.btnStart_Click;
             this.btnNext.Click += this.btnNext_Click;
+            this.btnReport.Click += this.btnReport_Click;
+            this.btnShanti.Click += this.btnShanti_Click;
+            this.btnQuestion.Click += this.btnQuestion_Click;
+            this.btnError.Click += this.btnError_Click;
 
             this.ClientSize = new Size(640, 520);
             this.Controls.Add(this.tableLayoutPanel1);

@@ -88,6 +88,8 @@ namespace Tests
         public void Dispose()
         {
             this.hand.Dispose();
+            // Disposing is not closing: the time limit's timer of an open question would go on ticking.
+            this.Form?.G.timer.Stop();
             this.Form?.Dispose();
             Environment.CurrentDirectory = Path.GetTempPath();
             Directory.Delete(this.Folder, true);
