@@ -44,10 +44,21 @@ namespace zalvinia
                 this.DB._all(null, this.DB.titel.ToLower() + ".xml");
             this.Text = this.DB.titel;
             this.DB._categories();
-            this.DB.bingo();
+            bool saved = this.DB.bingo();
             // After bingo(), which restores the time limit of a saved game.
             this.G = new game(this.DB);
-            this.DB.labels("start");
+            // A saved game goes on with the question that was open when it was saved.
+            if (saved)
+                this.G.GameStart(true, this.DB.tmpBingo[this.DB.tmpBingo.Count - 1]);
+            else
+                this.DB.labels("start");
+        }
+
+        private void mainform_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // The open question's time limit must not go on while the game asks to be saved.
+            this.G.timer.Stop();
+            this.DB.Gameclosing();
         }
 
         private void btnStart_Click(object sender, EventArgs e)
@@ -196,6 +207,7 @@ namespace zalvinia
             this.Controls.Add(this.tableLayoutPanel1);
             this.Controls.Add(this.flowLayoutPanel1);
             this.Name = "mainform";
+            this.FormClosing += this.mainform_FormClosing;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.ResumeLayout(false);
             this.PerformLayout();
