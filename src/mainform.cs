@@ -54,6 +54,19 @@ namespace zalvinia
                 this.DB.labels("start");
         }
 
+        private void mainform_Shown(object sender, EventArgs e)
+        {
+            // The game takes the keyboard at the start, for the screen reader.
+            foreground.SetForegroundWindowEx(this);
+        }
+
+        private void mainform_KeyDown(object sender, KeyEventArgs e)
+        {
+            // F2 turns the question's game sound on and off.
+            if (e.KeyCode == Keys.F2)
+                this.DB.PlayStop();
+        }
+
         private void mainform_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The open question's time limit must not go on while the game asks to be saved.
@@ -208,6 +221,9 @@ namespace zalvinia
             this.Controls.Add(this.flowLayoutPanel1);
             this.Name = "mainform";
             this.FormClosing += this.mainform_FormClosing;
+            this.Shown += this.mainform_Shown;
+            this.KeyPreview = true;
+            this.KeyDown += this.mainform_KeyDown;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -70,6 +71,23 @@ namespace Tests
                 play.Press("btnStart");
                 Assert.True(play.DB.lstCategory.Visible);
                 Assert.False(play.DB.txtQuestion.Visible);
+            }
+        }
+
+        [Fact]
+        public void WindowComesToTheFrontAndF2TurnsTheGameSoundOnAndOff()
+        {
+            using (Play play = new Play("en"))
+            {
+                play.Open();
+                Assert.True(play.Form.TopMost);
+                play.Check(1);
+                play.Press("btnStart");
+                MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                keyDown.Invoke(play.Form, new object[] { new KeyEventArgs(Keys.F2) });
+                Assert.True(play.DB._playstop);
+                keyDown.Invoke(play.Form, new object[] { new KeyEventArgs(Keys.F2) });
+                Assert.False(play.DB._playstop);
             }
         }
 
