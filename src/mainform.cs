@@ -31,6 +31,8 @@ namespace zalvinia
         private TextBox txtA, txtB, txtC, txtD, txtQuestion, txtResult;
         private Label lblCategory, lblQuestion, lblResult;
         private ListView lstCategory;
+        private MenuStrip menuStrip1;
+        private ToolStripMenuItem mnuAdd, mnuAbout;
 
         public mainform()
         {
@@ -43,6 +45,9 @@ namespace zalvinia
             if (File.Exists(this.DB.titel.ToLower() + ".xml"))
                 this.DB._all(null, this.DB.titel.ToLower() + ".xml");
             this.Text = this.DB.titel;
+            // The menu's items carry the titles of the dialogs that they open.
+            this.mnuAdd.Text = this.DB.sprache["lblAdd"];
+            this.mnuAbout.Text = this.DB.sprache["mnuAbout"];
             this.DB._categories();
             bool saved = this.DB.bingo();
             // After bingo(), which restores the time limit of a saved game.
@@ -142,6 +147,18 @@ namespace zalvinia
             this.txtQuestion.Focus();
         }
 
+        private void mnuAdd_Click(object sender, EventArgs e)
+        {
+            using (maske dialog = new maske(this.DB))
+                dialog.ShowDialog(this);
+        }
+
+        private void mnuAbout_Click(object sender, EventArgs e)
+        {
+            using (about dialog = new about(this.DB))
+                dialog.ShowDialog(this);
+        }
+
         private void btnAnswer_Click(object sender, EventArgs e)
         {
             this.G.antwort((int)((Control)sender).Tag);
@@ -216,9 +233,17 @@ namespace zalvinia
             this.btnQuestion.Click += this.btnQuestion_Click;
             this.btnError.Click += this.btnError_Click;
 
+            this.menuStrip1 = new MenuStrip();
+            this.menuStrip1.Items.Add(this.mnuAdd = new ToolStripMenuItem { Name = "mnuAdd" });
+            this.menuStrip1.Items.Add(this.mnuAbout = new ToolStripMenuItem { Name = "mnuAbout" });
+            this.mnuAdd.Click += this.mnuAdd_Click;
+            this.mnuAbout.Click += this.mnuAbout_Click;
+
             this.ClientSize = new Size(640, 520);
             this.Controls.Add(this.tableLayoutPanel1);
             this.Controls.Add(this.flowLayoutPanel1);
+            this.Controls.Add(this.menuStrip1);
+            this.MainMenuStrip = this.menuStrip1;
             this.Name = "mainform";
             this.FormClosing += this.mainform_FormClosing;
             this.Shown += this.mainform_Shown;

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using zalvinia;
@@ -22,6 +25,8 @@ namespace Tests
         public readonly string Folder;
         private readonly Timer hand = new Timer { Interval = 30 };
         private readonly HashSet<Form> seen = new HashSet<Form>();
+        private Process server;
+        private Exception failed;
 
         public Play(string language = null, string view = "keys", int round = 3, string repeats = "no", int limit = 0)
         {
@@ -72,6 +77,53 @@ namespace Tests
 
         public string Text(string key, params object[] args) => string.Format(this.DB.sprache[key], args);
 
+        /// <summary>
+        /// Starts the web server's stand-in and makes it the game's proxy; returns its data folder.
+        /// </summary>
+        public string Serve(string arguments = "")
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            string data = Path.Combine(this.Folder, "server");
+            string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/server.py"));
+            this.server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" {1} \"{2}\" {3}", script, port, data, arguments)) { UseShellExecute = false });
+            for (int i = 0; i < 100; i++)
+            {
+                try { new TcpClient("127.0.0.1", port).Close(); break; }
+                catch (SocketException) { System.Threading.Thread.Sleep(50); }
+            }
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            return data;
+        }
+
+        public void StopServer()
+        {
+            this.server.Kill();
+            this.server.WaitForExit();
+        }
+
+        /// <summary>
+        /// Opens a dialog from the main window's menu and runs script on it; the dialog is closed after.
+        /// </summary>
+        public void Dialog<T>(string item, Action<T> script) where T : Form
+        {
+            Timer wait = new Timer { Interval = 30 };
+            wait.Tick += (s, e) =>
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (dialog == null) return;
+                wait.Dispose();
+                try { script(dialog); }
+                catch (Exception ex) { this.failed = ex; }
+                dialog.Close();
+            };
+            wait.Start();
+            this.Form.MainMenuStrip.Items[item].PerformClick();
+            if (this.failed != null) throw new Exception("in the dialog", this.failed);
+        }
+
         private void Click(object sender, EventArgs e)
         {
             foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
@@ -88,6 +140,7 @@ namespace Tests
         public void Dispose()
         {
             this.hand.Dispose();
+            if (this.server != null && !this.server.HasExited) this.StopServer();
             // Disposing is not closing: the time limit's timer of an open question would go on ticking.
             this.Form?.G.timer.Stop();
             this.Form?.Dispose();

@@ -1,0 +1,54 @@
+#!/usr/bin/env python3
+"""Stand-in for the game's web server (start.url), on Python 3's standard library.
+
+It listens on 127.0.0.1 at the port given to it. The game reaches it as an HTTP proxy (http_proxy,
+or WebRequest.DefaultWebProxy in a test), so each request line holds the game's absolute URL, and
+only the end of its path counts:
+  mail.php?from=&name=&bf=&msg=   keeps the message in DATA/mail.txt
+  add.php?lng=&id=                keeps the submitted question in DATA/add.txt
+Each kept entry is a JSON line.
+
+  python3 stubs/server.py PORT DATA
+"""
+import json
+import os
+import sys
+from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+from urllib.parse import parse_qs, urlsplit
+
+PORT, DATA = int(sys.argv[1]), sys.argv[2]
+
+
+def keep(name, fields, query):
+    with open(os.path.join(DATA, name), "a", encoding="utf-8") as f:
+        f.write(json.dumps({k: query.get(k, [""])[0] for k in fields}, ensure_ascii=False) + "\n")
+    return "ok"
+
+
+class Handler(BaseHTTPRequestHandler):
+    def do_GET(self):
+        url = urlsplit(self.path)
+        query = parse_qs(url.query, keep_blank_values=True)
+        script = url.path.rsplit("/", 1)[-1]
+        if script == "mail.php":
+            body = keep("mail.txt", ("from", "name", "bf", "msg"), query)
+        elif script == "add.php":
+            body = keep("add.txt", ("lng", "id"), query)
+        else:
+            self.send_error(404)
+            return
+        self.answer(body.encode("utf-8"))
+
+    def log_message(self, *args):
+        pass
+
+    def answer(self, data, kind="text/plain; charset=utf-8"):
+        self.send_response(200)
+        self.send_header("Content-Type", kind)
+        self.send_header("Content-Length", str(len(data)))
+        self.end_headers()
+        self.wfile.write(data)
+
+
+os.makedirs(DATA, exist_ok=True)
+ThreadingHTTPServer(("127.0.0.1", PORT), Handler).serve_forever()
