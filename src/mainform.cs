@@ -63,6 +63,8 @@ namespace zalvinia
         {
             // The game takes the keyboard at the start, for the screen reader.
             foreground.SetForegroundWindowEx(this);
+            // With update = yes: a newer version at the server is offered, and the game restarts with it.
+            this.DB.check_update(this.DB.update);
         }
 
         private void mainform_KeyDown(object sender, KeyEventArgs e)

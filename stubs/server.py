@@ -6,9 +6,12 @@ or WebRequest.DefaultWebProxy in a test), so each request line holds the game's 
 only the end of its path counts:
   mail.php?from=&name=&bf=&msg=   keeps the message in DATA/mail.txt
   add.php?lng=&id=                keeps the submitted question in DATA/add.txt
+  upd.php?lang=                   keeps the update's report in DATA/upd.txt
 Each kept entry is a JSON line.
+  <lang>/version                  the version given at the start (none: not found)
+  classiq.exe                     the file given at the start
 
-  python3 stubs/server.py PORT DATA
+  python3 stubs/server.py PORT DATA [VERSION EXECUTABLE]
 """
 import json
 import os
@@ -17,6 +20,7 @@ from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, urlsplit
 
 PORT, DATA = int(sys.argv[1]), sys.argv[2]
+VERSION, EXECUTABLE = (sys.argv[3:5] + [None, None])[:2]
 
 
 def keep(name, fields, query):
@@ -34,6 +38,14 @@ class Handler(BaseHTTPRequestHandler):
             body = keep("mail.txt", ("from", "name", "bf", "msg"), query)
         elif script == "add.php":
             body = keep("add.txt", ("lng", "id"), query)
+        elif script == "upd.php":
+            body = keep("upd.txt", ("lang",), query)
+        elif script == "version" and VERSION:
+            body = VERSION
+        elif script == "classiq.exe" and EXECUTABLE:
+            with open(EXECUTABLE, "rb") as f:
+                self.answer(f.read(), "application/octet-stream")
+            return
         else:
             self.send_error(404)
             return

@@ -34,6 +34,8 @@ namespace Tests
             Directory.CreateDirectory(this.Folder);
             Environment.CurrentDirectory = this.Folder;
             mainform.runrang = false;
+            // No request leaves this machine: without the stand-in, the proxy's port is closed.
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
             if (language != null)
                 new start().ini_create(language, view, "no", repeats, limit.ToString(), round.ToString(), "no", "no", "yes");
             this.hand.Tick += this.Click;
