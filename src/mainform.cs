@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
 using System.Windows.Forms;
+using Microsoft.VisualBasic;
 
 namespace zalvinia
 {
@@ -89,11 +93,68 @@ namespace zalvinia
                 this.DB.labels("start");
                 return;
             }
-            // A new game counts every question of the bank again, with all three helps.
+            mainform.runrang = false;
+            this.NewGame();
+        }
+
+        /// <summary>
+        /// A new game counts every question of the bank again, with all three helps and no result sent yet.
+        /// </summary>
+        private void NewGame()
+        {
             this.DB.categories2();
             this.DB.btnShanti_visible = this.DB.btnQuestion_visible = true;
             this.DB.buttonError = 0;
+            this.DB.iq2 = string.Empty;
             this.G.GameStart(false, 0);
+        }
+
+        /// <summary>
+        /// A rated game: only the newest version plays one, and only a registered player.
+        /// </summary>
+        private void btnRang_Click(object sender, EventArgs e)
+        {
+            if (!this.DB.check_update(true, "yes"))
+                return;
+            if (this.DB.Rating_Register())
+                this.Register();
+            if (!File.Exists("class.iq"))
+                return;
+            if (this.btnStart.Text.Equals(this.DB.sprache["btnStart2"]))
+                this.DB.labels("start");
+            mainform.runrang = true;
+            this.NewGame();
+        }
+
+        /// <summary>
+        /// Registers the player under a name that the rating's list does not hold yet, or with
+        /// DB.restore takes the player's own line from the list; the line is kept in class.iq.
+        /// </summary>
+        private void Register()
+        {
+            string name = Interaction.InputBox(this.DB.sprache["lblName"], this.DB.sprache["mnuRang"], string.Empty).Trim();
+            WebClient web = new WebClient();
+            web.Encoding = Encoding.UTF8;
+            string line = null;
+            if (name.Length > 0 && this.DB.restore)
+                // A blocked line starts with "|", so its first field is empty.
+                line = web.DownloadString(this.DB.url + this.DB.sprache["lang"] + "/rang").Split('\n').Select(l => l.Trim())
+                    .FirstOrDefault(l => l.Split('|')[0].ToLower().Equals(name.ToLower()));
+            else if (name.Length > 0 && !this.DB.names.Contains(name.ToLower()) && !this.DB.nameX.ContainsKey(name.ToLower()))
+            {
+                // The name, the player's id, the language and the day of registering; then the
+                // date of the last game, points, games and ranking, as statistic() reads them.
+                line = string.Format("{0}|{1}|{2}|{3}|{4}|0|0|0", name, Guid.NewGuid().ToString("N"), this.DB.sprache["lang"], DateTime.Now.ToString("dd.MM.yyyy"), DateTime.Now.ToString("dd.MM.yyyy HH:mm"));
+                web.DownloadString(this.DB.url + this.DB.sprache["lang"] + "/rang.php?go=\\" + line);
+            }
+            this.DB.restore = false;
+            if (line != null)
+                this.DB.Rang(line);
+            else if (name.Length > 0)
+            {
+                if (this.DB.sound) this.DB.player("warning", false, true);
+                MessageBox.Show(this.DB.sprache["msgRangName"]);
+            }
         }
 
         private void btnNext_Click(object sender, EventArgs e)
@@ -230,6 +291,7 @@ namespace zalvinia
                 this.btnReport = new Button { Name = "btnReport", AutoSize = true } });
             this.btnStart.Click += this.btnStart_Click;
             this.btnNext.Click += this.btnNext_Click;
+            this.btnRang.Click += this.btnRang_Click;
             this.btnReport.Click += this.btnReport_Click;
             this.btnShanti.Click += this.btnShanti_Click;
             this.btnQuestion.Click += this.btnQuestion_Click;

@@ -83,6 +83,9 @@ namespace Tests
                 Assert.True(play.Form.TopMost);
                 play.Check(1);
                 play.Press("btnStart");
+                // The question's own sound has started, as it has before a player can press a key.
+                while (play.Form.G.BGW.IsBusy)
+                    Application.DoEvents();
                 MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
                 keyDown.Invoke(play.Form, new object[] { new KeyEventArgs(Keys.F2) });
                 Assert.True(play.DB._playstop);

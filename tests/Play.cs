@@ -21,6 +21,8 @@ namespace Tests
     {
         public readonly List<string> Messages = new List<string>();
         public Func<string, string> Answer = text => "OK";
+        /// <summary>What the player types into an input box.</summary>
+        public string InputName = string.Empty;
         public mainform Form;
         public readonly string Folder;
         private readonly Timer hand = new Timer { Interval = 30 };
@@ -93,6 +95,7 @@ namespace Tests
             this.server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" {1} \"{2}\" {3}", script, port, data, arguments)) { UseShellExecute = false });
             for (int i = 0; i < 100; i++)
             {
+                if (this.server.HasExited) throw new InvalidOperationException("the stand-in did not start");
                 try { new TcpClient("127.0.0.1", port).Close(); break; }
                 catch (SocketException) { System.Threading.Thread.Sleep(50); }
             }
@@ -128,6 +131,11 @@ namespace Tests
 
         private void Click(object sender, EventArgs e)
         {
+            foreach (Form input in Application.OpenForms.Cast<Form>().Where(f => f.GetType() == typeof(Form)).ToList())
+            {
+                input.Controls.OfType<TextBox>().First().Text = this.InputName;
+                input.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+            }
             foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
             {
                 string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);

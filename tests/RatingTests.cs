@@ -1,0 +1,89 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+using zalvinia;
+
+namespace Tests
+{
+    public class RatingTests
+    {
+        /// <summary>Starts the stand-in with the rating's list and the main window; returns the list's file.</summary>
+        private static string Open(Play play, string list)
+        {
+            string file = Path.Combine(play.Serve(), "en", "rang");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, list);
+            play.Open();
+            play.Check(0);
+            return file;
+        }
+
+        [Fact]
+        public void NewPlayerRegistersAndARatedRoundEndsWithTheRankingTable()
+        {
+            using (Play play = new Play("en", round: 3))
+            {
+                play.InputName = "Zoe";
+                play.Answer = text => text == play.Text("msgRating") ? "&Yes" : "OK";
+                string list = Open(play, "Anna|a1|en|01.01.2026|01.01.2026 10:00|10|10|5|2\r\n");
+                play.Press("btnRang");
+                Assert.True(mainform.runrang);
+                Assert.Contains(File.ReadAllLines(list), l => l.StartsWith("Zoe|") && l.EndsWith("|0|0|0"));
+                foreach (bool right in new[] { true, true, false })
+                {
+                    Assert.Contains(play.Form.G._question, play.DB.inet);
+                    if (right) play.Choose(play.Right);
+                    else play.ChooseWrong();
+                }
+                Assert.EndsWith(play.Text("msgRangAnswer", 1, 1, 0), play.Messages[1]);
+                // 2 points and 3 games; ranking 2 - 1 = 1, fixed ranking 2 / 5 = 0.
+                Assert.EndsWith("|2|3|1|0", File.ReadAllLines(list).Single(l => l.StartsWith("Zoe|")));
+                Assert.Contains(play.Text("msgRang", 1, 1), play.DB.txtResult.Text);
+                Assert.Contains(play.Text("msgRangAll", 1, 5, "Anna", 10, 10) + System.Environment.NewLine + play.Text("msgRangAll", 2, 1, "Zoe", 2, 3), play.DB.txtResult.Text);
+            }
+        }
+
+        [Fact]
+        public void RegistrationIsRestoredByNameAndEndsWhenTheLineIsBlocked()
+        {
+            using (Play play = new Play("en", round: 3))
+            {
+                play.InputName = "zoe";
+                play.Answer = text => text == play.Text("msgRating") ? "&Restore" : "OK";
+                string list = Open(play, "Zoe|z1|en|01.01.2026|01.01.2026 10:00|7|9|4\r\n");
+                play.Press("btnRang");
+                Assert.True(mainform.runrang);
+                using (StreamReader saved = new StreamReader(play.DB._stream("class.iq", false)))
+                    Assert.Equal("Zoe|z1|en|01.01.2026|01.01.2026 10:00|7|9|4", saved.ReadToEnd());
+                for (int i = 0; i < 3; i++)
+                    play.Choose(play.Right);
+
+                File.WriteAllText(list, "|" + File.ReadAllText(list));
+                play.Answer = text => text == play.Text("msgRating") ? "&No" : "OK";
+                play.Press("btnRang");
+                Assert.Contains(play.Text("msgRangName"), play.Messages);
+                Assert.False(File.Exists("class.iq"));
+                Assert.False(mainform.runrang);
+            }
+        }
+
+        [Fact]
+        public void TakenOrBlockedNameIsRefused()
+        {
+            using (Play play = new Play("en", round: 3))
+            {
+                play.Answer = text => text == play.Text("msgRating") ? "&Yes" : "OK";
+                string list = Open(play, "Anna|a1|en|01.01.2026|01.01.2026 10:00|10|10|5\r\n|Bob|b1|en|01.01.2026|01.01.2026 10:00|0|0|0\r\n");
+                foreach (string name in new[] { "anna", "Bob" })
+                {
+                    play.InputName = name;
+                    play.Press("btnRang");
+                }
+                Assert.Equal(2, play.Messages.Count(m => m == play.Text("msgRangName")));
+                Assert.False(File.Exists("class.iq"));
+                Assert.Equal(2, File.ReadAllLines(list).Length);
+                Assert.False(play.DB.txtQuestion.Visible);
+            }
+        }
+    }
+}
