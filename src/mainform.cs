@@ -214,6 +214,10 @@ namespace zalvinia
         {
             using (maske dialog = new maske(this.DB))
                 dialog.ShowDialog(this);
+            // Under Mono the restart that maske asks for closes this window (the new game has started)
+            // but leaves its loop running, as the quit message goes to the closed window.
+            if (this.IsDisposed)
+                Environment.Exit(0);
         }
 
         private void mnuAbout_Click(object sender, EventArgs e)
