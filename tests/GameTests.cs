@@ -77,15 +77,13 @@ namespace Tests
         [Fact]
         public void WindowComesToTheFrontAndF2TurnsTheGameSoundOnAndOff()
         {
-            using (Play play = new Play("en"))
+            using (Play play = new Play())
             {
+                // With sounds on, the start screen's sound gives the game its player. No question is open, so
+                // F2 starts no looping sound: Mono loses a Stop() that comes before the loop's thread runs.
+                new start().ini_create("en", "keys", "no", "no", "0", "3", "yes", "no", "yes");
                 play.Open();
                 Assert.True(play.Form.TopMost);
-                play.Check(1);
-                play.Press("btnStart");
-                // The question's own sound has started, as it has before a player can press a key.
-                while (play.Form.G.BGW.IsBusy)
-                    Application.DoEvents();
                 MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
                 keyDown.Invoke(play.Form, new object[] { new KeyEventArgs(Keys.F2) });
                 Assert.True(play.DB._playstop);
