@@ -5,18 +5,25 @@ namespace Tests
 {
     public class SaveTests
     {
+        /// <summary>Answers the first question of a game in the category, then closes the window and saves; returns the open question.</summary>
+        private static int SavedAfterOneAnswer(Play play, int category)
+        {
+            play.Answer = text => text == play.Text("msgSave") ? "Yes" : "OK";
+            play.Open();
+            play.Check(category);
+            play.Press("btnStart");
+            play.Choose(play.Right);
+            int open = play.Form.G._question;
+            play.Form.Close();
+            return open;
+        }
+
         [Fact]
         public void UnfinishedGameIsSavedOnClosingAndContinuedAtTheNextStart()
         {
             using (Play play = new Play("en", "keys", round: 3))
             {
-                play.Answer = text => text == play.Text("msgSave") ? "Yes" : "OK";
-                play.Open();
-                play.Check(2);
-                play.Press("btnStart");
-                play.Choose(play.Right);
-                int open = play.Form.G._question;
-                play.Form.Close();
+                int open = SavedAfterOneAnswer(play, 2);
                 Assert.True(File.Exists(play.DB.titel + ".dat"));
 
                 play.Open();
@@ -46,12 +53,7 @@ namespace Tests
         {
             using (Play play = new Play("en", "keys", round: 3))
             {
-                play.Answer = text => text == play.Text("msgSave") ? "Yes" : "OK";
-                play.Open();
-                play.Check(1);
-                play.Press("btnStart");
-                play.Choose(play.Right);
-                play.Form.Close();
+                SavedAfterOneAnswer(play, 1);
 
                 // The German bank has no category "Geography".
                 new zalvinia.start().ini_create("de", "keys", "no", "no", "0", "3", "no", "no", "yes");
