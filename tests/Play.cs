@@ -24,7 +24,7 @@ namespace Tests
         /// <summary>What the player types into an input box.</summary>
         public string InputName = string.Empty;
         public mainform Form;
-        public readonly string Folder;
+        private readonly string Folder;
         private readonly Timer hand = new Timer { Interval = 30 };
         private readonly HashSet<Form> seen = new HashSet<Form>();
         private Process server;
@@ -46,12 +46,11 @@ namespace Tests
 
         public start DB => this.Form.DB;
 
-        public mainform Open()
+        public void Open()
         {
             this.Form = new mainform();
             this.Form.Show();
             Application.DoEvents();
-            return this.Form;
         }
 
         public T Find<T>(string name) where T : Control => (T)this.Form.Controls.Find(name, true)[0];
