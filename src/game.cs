@@ -66,9 +66,11 @@ namespace zalvinia
                         tmpRunde = tmpRunde + Int32.Parse(DB.categories[i, 1]);
                 }
 
-                // In ranked mode, only questions in inet that have not been asked yet count toward
-                // filling a round.
-                if ((!mainform.runrang && tmpRunde < DB._runde) || (mainform.runrang && (DB.inet.Count - DB.tmpBingo.Count < DB._runde)))
+                // The round still needs DB._runde questions less those already asked in it: all of
+                // them for a new game or round, the rest for a continued one. In ranked mode, only
+                // questions in inet that have not been asked yet count toward filling it.
+                int need = DB._runde - (DB.tmpBingo.Count - DB._versuch * DB._runde);
+                if ((!mainform.runrang && tmpRunde < need) || (mainform.runrang && (DB.inet.Count - DB.tmpBingo.Count < need)))
                 {
                     if (DB.sound)
                     {

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -21,7 +22,8 @@ namespace Tests
         [Fact]
         public void UnfinishedGameIsSavedOnClosingAndContinuedAtTheNextStart()
         {
-            using (Play play = new Play("en", "keys", round: 3))
+            // History holds 10 questions, as many as the round: the continued game draws the 8 that its round still needs.
+            using (Play play = new Play("en", "keys", round: 10))
             {
                 int open = SavedAfterOneAnswer(play, 2);
                 Assert.True(File.Exists(play.DB.titel + ".dat"));
@@ -31,13 +33,14 @@ namespace Tests
                 Assert.True(play.DB.lstCategory.Items[2].Checked);
                 Assert.Equal(100, play.DB.total_money);
                 Assert.Equal("1 right/0 wrong", play.DB.txtResult.Text);
-                play.Choose(play.Right);
-                play.Choose(play.Right);
-                Assert.EndsWith("3 right/0 wrong", play.DB.txtResult.Text);
-                Assert.True(play.Find<System.Windows.Forms.Button>("btnNext").Visible);
+                for (int i = 2; i <= 10; i++)
+                    play.Choose(play.Right);
+                Assert.EndsWith("10 right/0 wrong", play.DB.txtResult.Text);
+                Assert.Equal(play.Text("msgMoneyYesEnd", 1150) + " " + play.Text("msgTip", 150), play.Messages.Last());
 
-                // Closing in the next round, saying No: the next start shows the start screen.
-                play.Press("btnNext");
+                // Closing a new game, saying No: the next start shows the start screen.
+                play.Press("btnStart");
+                play.Press("btnStart");
                 play.Choose(play.Right);
                 play.Answer = text => text == play.Text("msgSave") ? "No" : "OK";
                 play.Form.Close();
