@@ -122,6 +122,9 @@ namespace zalvinia
                 return;
             if (this.btnStart.Text.Equals(this.DB.sprache["btnStart2"]))
                 this.DB.labels("start");
+            // GameStart counts a rated game's questions over all categories, so it plays over all of them.
+            foreach (ListViewItem item in this.lstCategory.Items)
+                item.Checked = item.Index == 0;
             mainform.runrang = true;
             this.NewGame();
         }

@@ -14,32 +14,35 @@ namespace Tests
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllText(file, list);
             play.Open();
-            play.Check(0);
+            // A rated game plays over all categories, whichever one is checked.
+            play.Check(1);
             return file;
         }
 
         [Fact]
         public void NewPlayerRegistersAndARatedRoundEndsWithTheRankingTable()
         {
-            using (Play play = new Play("en", round: 3))
+            // Geography holds 4 rated questions: the round of 5 is drawn from all categories.
+            using (Play play = new Play("en", round: 5))
             {
                 play.InputName = "Zoe";
                 play.Answer = text => text == play.Text("msgRating") ? "&Yes" : "OK";
                 string list = Open(play, "Anna|a1|en|01.01.2026|01.01.2026 10:00|10|10|5|2\r\n");
                 play.Press("btnRang");
                 Assert.True(mainform.runrang);
+                Assert.Equal(new[] { 0 }, play.DB.lstCategory.CheckedIndices.Cast<int>());
                 Assert.Contains(File.ReadAllLines(list), l => l.StartsWith("Zoe|") && l.EndsWith("|0|0|0"));
-                foreach (bool right in new[] { true, true, false })
+                foreach (bool right in new[] { true, true, false, true, true })
                 {
                     Assert.Contains(play.Form.G._question, play.DB.inet);
                     if (right) play.Choose(play.Right);
                     else play.ChooseWrong();
                 }
                 Assert.EndsWith(play.Text("msgRangAnswer", 1, 1, 0), play.Messages[1]);
-                // 2 points and 3 games; ranking 2 - 1 = 1, fixed ranking 2 / 5 = 0.
-                Assert.EndsWith("|2|3|1|0", File.ReadAllLines(list).Single(l => l.StartsWith("Zoe|")));
-                Assert.Contains(play.Text("msgRang", 1, 1), play.DB.txtResult.Text);
-                Assert.Contains(play.Text("msgRangAll", 1, 5, "Anna", 10, 10) + System.Environment.NewLine + play.Text("msgRangAll", 2, 1, "Zoe", 2, 3), play.DB.txtResult.Text);
+                // 4 points and 5 games; ranking 4 - 1 = 3, fixed ranking 4 / 5 = 0.
+                Assert.EndsWith("|4|5|3|0", File.ReadAllLines(list).Single(l => l.StartsWith("Zoe|")));
+                Assert.Contains(play.Text("msgRang", 3, 3), play.DB.txtResult.Text);
+                Assert.Contains(play.Text("msgRangAll", 1, 5, "Anna", 10, 10) + System.Environment.NewLine + play.Text("msgRangAll", 2, 3, "Zoe", 4, 5), play.DB.txtResult.Text);
             }
         }
 
