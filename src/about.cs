@@ -117,16 +117,22 @@ namespace zalvinia
                     // msgError is a format string that receives DB.titel as {0}.
                     MessageBox.Show(string.Format(this.DB.sprache["msgError"], this.DB.titel), this.DB.sprache["lblWarning"]);
                     // The relative path resolves against the working directory. The second
-                    // argument makes every failure append to the file.
-                    StreamWriter streamWriter = new StreamWriter(this.DB.titel.ToLower() + ".log", true, Encoding.UTF8);
-                    streamWriter.WriteLine(DateTime.Now);
-                    streamWriter.WriteLine("***begin***");
-                    streamWriter.WriteLine("Version: " + Application.ProductVersion);
-                    streamWriter.WriteLine(this.Text);
-                    streamWriter.WriteLine("Error:");
-                    streamWriter.WriteLine(ex.Message);
-                    streamWriter.WriteLine("***end***");
-                    streamWriter.Close();
+                    // argument makes every failure append to the file; a log that can't be
+                    // written is left out.
+                    try
+                    {
+                        using (StreamWriter streamWriter = new StreamWriter(this.DB.titel.ToLower() + ".log", true, Encoding.UTF8))
+                        {
+                            streamWriter.WriteLine(DateTime.Now);
+                            streamWriter.WriteLine("***begin***");
+                            streamWriter.WriteLine("Version: " + Application.ProductVersion);
+                            streamWriter.WriteLine(this.Text);
+                            streamWriter.WriteLine("Error:");
+                            streamWriter.WriteLine(ex.Message);
+                            streamWriter.WriteLine("***end***");
+                        }
+                    }
+                    catch { }
                 }
             }
         }

@@ -398,19 +398,23 @@ namespace zalvinia
             }
             catch (Exception ex)
             {
-                // A failed save is reported and appended to a UTF-8 .log file. The upload and the
-                // form reset still run afterwards.
+                // A failed save is reported and appended to a UTF-8 .log file, if that can be
+                // written. The upload and the form reset still run afterwards.
                 MessageBox.Show(String.Format(DB.sprache["msgError"], DB.titel), DB.sprache["lblWarning"]);
-                StreamWriter streamer;
-                streamer = new StreamWriter(DB.titel.ToLower() + ".log", true, Encoding.UTF8);
-                streamer.WriteLine(DateTime.Now);
-                streamer.WriteLine("***begin***");
-                streamer.WriteLine("Version: " + System.Windows.Forms.Application.ProductVersion);
-                streamer.WriteLine(this.Text);
-                streamer.WriteLine("Error:");
-                streamer.WriteLine(ex.Message);
-                streamer.WriteLine("***end***");
-                streamer.Close();
+                try
+                {
+                    using (StreamWriter streamer = new StreamWriter(DB.titel.ToLower() + ".log", true, Encoding.UTF8))
+                    {
+                        streamer.WriteLine(DateTime.Now);
+                        streamer.WriteLine("***begin***");
+                        streamer.WriteLine("Version: " + System.Windows.Forms.Application.ProductVersion);
+                        streamer.WriteLine(this.Text);
+                        streamer.WriteLine("Error:");
+                        streamer.WriteLine(ex.Message);
+                        streamer.WriteLine("***end***");
+                    }
+                }
+                catch { }
             }
 
             // Network failures are ignored completely, so the entry is kept locally even when

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -58,6 +59,14 @@ namespace Tests
                 Assert.Equal(play.Text("msgDouble2", "Which is the highest mountain on Earth?", 2, "Answers") + "\r\n1. mount everest\r\n2. everest", list);
                 Assert.Equal(2, File.ReadAllLines(Path.Combine(server, "add.txt")).Length);
 
+                // A save that fails, with a log that can't be written either: reported, and still sent.
+                File.Delete(play.DB.titel.ToLower() + ".xml");
+                Directory.CreateDirectory(play.DB.titel.ToLower() + ".xml");
+                Directory.CreateDirectory(play.DB.titel.ToLower() + ".log");
+                play.Dialog<maske>("mnuAdd", dialog => Add(dialog, 0, "Which river flows through Vienna?", "Danube", "Rhine", "Elbe", "Volga"));
+                Assert.Equal(new[] { play.Text("msgError", play.DB.titel), play.Text("msgNext") }, play.Messages.Skip(4));
+                Assert.Equal(3, File.ReadAllLines(Path.Combine(server, "add.txt")).Length);
+
                 play.Check(play.DB.lstCategory.FindItemWithText("Music").Index);
                 play.Press("btnStart");
                 Assert.Equal("How many strings has a violin?", play.DB.txtQuestion.Text);
@@ -71,22 +80,26 @@ namespace Tests
             {
                 string server = play.Serve();
                 play.Open();
-                play.Dialog<about>("mnuAbout", dialog =>
+                Action send = () => play.Dialog<about>("mnuAbout", dialog =>
                 {
                     Fill(dialog, "txtMail", "player@mail.example", "txtSub", "A question", "txtMsg", "Hello");
                     ((Button)dialog.Controls.Find("btnSend", true)[0]).PerformClick();
                 });
+                send();
                 Assert.Equal(play.Text("msgMailSend"), play.Messages.Single());
                 Assert.Contains("\"from\": \"player@mail.example\"", File.ReadAllText(Path.Combine(server, "mail.txt")));
 
                 play.StopServer();
-                play.Dialog<about>("mnuAbout", dialog =>
-                {
-                    Fill(dialog, "txtMail", "player@mail.example", "txtSub", "A question", "txtMsg", "Hello");
-                    ((Button)dialog.Controls.Find("btnSend", true)[0]).PerformClick();
-                });
+                send();
                 Assert.Equal(play.Text("msgError", play.DB.titel), play.Messages.Last());
                 Assert.Contains("***begin***", File.ReadAllText(play.DB.titel.ToLower() + ".log"));
+
+                // A log that can't be written: the failure is still reported, and the dialog goes on.
+                File.Delete(play.DB.titel.ToLower() + ".log");
+                Directory.CreateDirectory(play.DB.titel.ToLower() + ".log");
+                send();
+                Assert.Equal(3, play.Messages.Count);
+                Assert.Equal(play.Text("msgError", play.DB.titel), play.Messages.Last());
             }
         }
 
