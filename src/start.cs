@@ -194,19 +194,15 @@ namespace zalvinia
                 if (stop.Equals("no"))BGWorker.RunWorkerAsync();
                 if(_update)
                 {
-                    NumberFormatInfo _listNumberFormat = CultureInfo.CurrentCulture.NumberFormat;
-                    var mtch = "";
                     //скачиваем файл
                     WebClient web = new WebClient();
                     //читаем
                     var match = Regex.Match(web.DownloadString(url + sprache["lang"] + "/version").Trim(), "(\\d+\\.)(.*)");
-                    mtch = string.Format("{0}{1}", match.Groups[1].Value.Replace(".", _listNumberFormat.NumberDecimalSeparator), match.Groups[2].Value.Replace(".", ""));
-                    //приводим скаченную версию к числу
-                    double version_fromServer = double.Parse(mtch);
+                    //сравниваем версии по частям: 1.10 новее, чем 1.9
+                    Version version_fromServer = new Version(match.Value);
                     //читаем версию программы из свойств
                     var m = Regex.Match(Application.ProductVersion, "(\\d+\\.)(.*)");
-                    string prog = string.Format("{0}{1}",m.Groups[1].Value.Replace(".", _listNumberFormat.NumberDecimalSeparator),m.Groups[2].Value.Replace(".", ""));
-                    double version_fromProgramm = double.Parse(prog);
+                    Version version_fromProgramm = new Version(m.Value);
                     if (version_fromProgramm < version_fromServer) return download(stop.Equals("no") ? sprache["msgNewProgram"] : sprache["msgNewProgram2"], url + "classiq.exe", stop);
                 }
             }
