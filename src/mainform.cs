@@ -148,7 +148,7 @@ namespace zalvinia
                 // The name, the player's id, the language and the day of registering; then the
                 // date of the last game, points, games and ranking, as statistic() reads them.
                 line = string.Format("{0}|{1}|{2}|{3}|{4}|0|0|0", name, Guid.NewGuid().ToString("N"), this.DB.sprache["lang"], DateTime.Now.ToString("dd.MM.yyyy"), DateTime.Now.ToString("dd.MM.yyyy HH:mm"));
-                web.DownloadString(this.DB.url + this.DB.sprache["lang"] + "/rang.php?go=\\" + line);
+                web.DownloadString(this.DB.url + this.DB.sprache["lang"] + "/rang.php?go=\\" + Uri.EscapeDataString(line));
             }
             this.DB.restore = false;
             if (line != null)

@@ -549,7 +549,7 @@ namespace zalvinia
                         if (sound) player("yes", false, true);
                         MessageBox.Show(string.Format(sprache["msgRang"] + (yespoints/hardIq>0 ? "\r\n" + sprache["msgRangFix"] : "") + "\r\n" + sprache["msgRang2"], rating, ratingF, yespoints/hardIq, ratingFix));
                     }
-                    catch {}
+                    catch { txtResult.Text = game; }
                 }
                 else txtResult.Text = game;
                 if (money && !mainform.runrang)
@@ -692,7 +692,9 @@ namespace zalvinia
             BGWorker.CancelAsync();
             if (mainform.runrang && ((tmpBingo.Count > 1) && (tmpBingo.Count != _runde * (_versuch + 1))))
             {
-                statistic();
+                // A server that can't be reached gets no statistic, and the game still closes.
+                try { statistic(); }
+                catch (WebException) { }
             }
             else if (tmpBingo.Count >= 2)
             {
@@ -825,7 +827,10 @@ namespace zalvinia
             nameX= new Dictionary<string,string>();
             WebClient wc = new WebClient();
             wc.Encoding = Encoding.UTF8;
-            string lstxt = wc.DownloadString(url + sprache["lang"] + "/rang");
+            string lstxt;
+            // A server that can't be reached registers nobody; a registered player plays on.
+            try { lstxt = wc.DownloadString(url + sprache["lang"] + "/rang"); }
+            catch (WebException) { return false; }
             if (File.Exists("class.iq"))
             {
                 string ls = "";
@@ -943,7 +948,7 @@ namespace zalvinia
             //отправляем на сервер
             WebClient wc = new WebClient();
             wc.Encoding = Encoding.UTF8;
-            string req = string.Format("{0}{1}/rang.php?go={2}\\{3}\r\n", url, sprache["lang"], iq, ergebnis).Replace("&", "%26");
+            string req = string.Format("{0}{1}/rang.php?go={2}\\{3}\r\n", url, sprache["lang"], Uri.EscapeDataString(iq), Uri.EscapeDataString(ergebnis.Trim()));
             string ll = wc.DownloadString(req);
             //если файл существует, сохраняем локально.
             if (File.Exists("class.iq"))Rang(ergebnis);

@@ -43,6 +43,15 @@ namespace Tests
                 Assert.EndsWith("|4|5|3|0", File.ReadAllLines(list).Single(l => l.StartsWith("Zoe|")));
                 Assert.Contains(play.Text("msgRang", 3, 3), play.DB.txtResult.Text);
                 Assert.Contains(play.Text("msgRangAll", 1, 5, "Anna", 10, 10) + System.Environment.NewLine + play.Text("msgRangAll", 2, 3, "Zoe", 4, 5), play.DB.txtResult.Text);
+
+                // With the server out of reach, a registered player plays on and can close the game.
+                play.StopServer();
+                play.Press("btnRang");
+                play.Choose(play.Right);
+                play.Choose(play.Right);
+                play.Form.Close();
+                Assert.True(play.Form.IsDisposed);
+                Assert.EndsWith("|4|5|3|0", File.ReadAllLines(list).Single(l => l.StartsWith("Zoe|")));
             }
         }
 
