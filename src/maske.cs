@@ -207,6 +207,9 @@ namespace zalvinia
                     doubleA = new String[] { answers };
 
                 //Проверка на дублированные ответы
+                // A list that is not shown is made again; one that is shown stays as it is.
+                if (!txtAnswer2.Visible)
+                    txtAnswer2.Clear();
                 foreach (String value in doubleA)
                 {
                     // The stored value is already lowercased. Only the typed answer needs lowering
@@ -216,7 +219,7 @@ namespace zalvinia
                         MessageBox.Show(DB.sprache["msgDouble"], DB.sprache["lblWarning"]);
                         return false;
                     }
-                    else
+                    else if (!txtAnswer2.Visible)
                         txtAnswer2.Text += "\r\n" + counter++ + ". " + value;
                 }
 
@@ -395,6 +398,11 @@ namespace zalvinia
                     root.AppendChild(id);
 
                 xDocument.Save(DB.titel.ToLower() + ".xml");
+
+                // The saved entry counts in the duplicate checks of the next one.
+                String answer = xanswer.InnerText.ToLower();
+                fragen[question.ToLower()] = fragen.ContainsKey(question.ToLower()) ? fragen[question.ToLower()] + "\\|\\" + answer : answer;
+                antworten[answer] = antworten.ContainsKey(answer) ? antworten[answer] + "\\|\\" + question.ToLower() : question.ToLower();
             }
             catch (Exception ex)
             {
@@ -427,12 +435,12 @@ namespace zalvinia
                 StringBuilder value = new StringBuilder();
                 // The same fields as in the file are sent as one XML fragment.
                 value.AppendLine("<id int=\"off\">");
-                value.AppendLine("<category>" + category + "</category>");
-                value.AppendLine("<question>" + txtQuestion.Text.Trim() + "</question>");
-                value.AppendLine("<answer>" + txtAnswer.Text.Trim() + "</answer>");
-                value.AppendLine("<variant_a>" + txtVariant1.Text.Trim() + "</variant_a>");
-                value.AppendLine("<variant_b>" + txtVariant2.Text.Trim() + "</variant_b>");
-                value.AppendLine("<variant_c>" + txtVariant3.Text.Trim() + "</variant_c>");
+                value.AppendLine("<category>" + System.Security.SecurityElement.Escape(category) + "</category>");
+                value.AppendLine("<question>" + System.Security.SecurityElement.Escape(txtQuestion.Text.Trim()) + "</question>");
+                value.AppendLine("<answer>" + System.Security.SecurityElement.Escape(txtAnswer.Text.Trim()) + "</answer>");
+                value.AppendLine("<variant_a>" + System.Security.SecurityElement.Escape(txtVariant1.Text.Trim()) + "</variant_a>");
+                value.AppendLine("<variant_b>" + System.Security.SecurityElement.Escape(txtVariant2.Text.Trim()) + "</variant_b>");
+                value.AppendLine("<variant_c>" + System.Security.SecurityElement.Escape(txtVariant3.Text.Trim()) + "</variant_c>");
                 value.AppendLine("</id>");
 
                 // The whole fragment is percent-encoded, so it can go into a single query
