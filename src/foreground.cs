@@ -36,23 +36,22 @@ namespace zalvinia
         public static void SetForegroundWindowEx(Form window)
         {
             IntPtr handle = window.Handle;
-            // The return value is a thread id, despite the variable names.
-            IntPtr windowThreadProcessId = zalvinia.foreground.GetWindowThreadProcessId(zalvinia.foreground.GetForegroundWindow(), IntPtr.Zero);
-            IntPtr processId = zalvinia.foreground.GetWindowThreadProcessId(handle, IntPtr.Zero);
+            IntPtr foregroundThreadId = GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
+            IntPtr threadId = GetWindowThreadProcessId(handle, IntPtr.Zero);
             // TopMost keeps the form above other windows after this call returns.
             window.TopMost = true;
-            if (windowThreadProcessId == processId)
+            if (foregroundThreadId == threadId)
             {
-                zalvinia.foreground.SetForegroundWindow(handle);
+                SetForegroundWindow(handle);
             }
             else
             {
                 // Attaching this thread's input to the foreground thread lets SetForegroundWindow
                 // take effect. It is detached right after, so the two input queues stay joined
                 // only for this call.
-                zalvinia.foreground.AttachThreadInput(processId, windowThreadProcessId, true);
-                zalvinia.foreground.SetForegroundWindow(handle);
-                zalvinia.foreground.AttachThreadInput(processId, windowThreadProcessId, false);
+                AttachThreadInput(threadId, foregroundThreadId, true);
+                SetForegroundWindow(handle);
+                AttachThreadInput(threadId, foregroundThreadId, false);
             }
         }
     }
