@@ -106,7 +106,7 @@ namespace zalvinia
                         this.DB.player("yes", false, true);
                     WebClient client = new WebClient();
                     client.Encoding = Encoding.UTF8;
-                    string str = client.DownloadString(this.DB.url + "mail.php?from=" + Uri.EscapeDataString(this.txtMail.Text.Trim()) + "&name=" + Uri.EscapeDataString(this.txtName.Text.Trim()) + "&bf=" + Uri.EscapeDataString(Application.ProductName + " " + Application.ProductVersion + "/" + this.txtSub.Text.Trim()) + "&msg=" + Uri.EscapeDataString(this.txtMsg.Text.Trim()));
+                    client.DownloadString(this.DB.url + "mail.php?from=" + Uri.EscapeDataString(this.txtMail.Text.Trim()) + "&name=" + Uri.EscapeDataString(this.txtName.Text.Trim()) + "&bf=" + Uri.EscapeDataString(Application.ProductName + " " + Application.ProductVersion + "/" + this.txtSub.Text.Trim()) + "&msg=" + Uri.EscapeDataString(this.txtMsg.Text.Trim()));
                     MessageBox.Show(this.DB.sprache["msgMailSend"], this.DB.sprache["lblWarning"]);
                     this.Close();
                 }

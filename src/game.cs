@@ -40,7 +40,7 @@ namespace zalvinia
             {
                 if (DB.sound) DB.player("warning", false, true);
 
-                System.Windows.Forms.MessageBox.Show(DB.sprache["msgNoCategory"]);
+                MessageBox.Show(DB.sprache["msgNoCategory"]);
                 DB.lstCategory.Focus();
             }
             else
@@ -381,7 +381,7 @@ namespace zalvinia
 
                 Thread.Sleep(1200);
 
-                System.Windows.Forms.MessageBox.Show(sR);
+                MessageBox.Show(sR);
 
                 if (_repeat == false)
                     DB.txtResult.Text = string.Format("{0} {1}/{2} {3}", (Int32.Parse(Regex.Match(DB.txtResult.Text, @"(?>[0-9]+)").Value) + 1), DB.sprache["txtYes"],
@@ -431,7 +431,7 @@ namespace zalvinia
 
                 Thread.Sleep(800);
 
-                System.Windows.Forms.MessageBox.Show(sR);
+                MessageBox.Show(sR);
 
                 unAnswer(btn);
             }

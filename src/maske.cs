@@ -33,7 +33,7 @@ namespace zalvinia
         {
             InitializeComponent();
 
-            DB = (start)_db;
+            DB = _db;
         }
 
         private void maske_Load(object sender, EventArgs e)
@@ -164,7 +164,7 @@ namespace zalvinia
                         if (result == DialogResult.Yes)
                             lstCategory.Focus();
                         else
-                            System.Windows.Forms.Application.Restart();
+                            Application.Restart();
                     }
         }
 
@@ -415,7 +415,7 @@ namespace zalvinia
                     {
                         streamer.WriteLine(DateTime.Now);
                         streamer.WriteLine("***begin***");
-                        streamer.WriteLine("Version: " + System.Windows.Forms.Application.ProductVersion);
+                        streamer.WriteLine("Version: " + Application.ProductVersion);
                         streamer.WriteLine(this.Text);
                         streamer.WriteLine("Error:");
                         streamer.WriteLine(ex.Message);
@@ -448,8 +448,8 @@ namespace zalvinia
                 string encoded = Uri.EscapeDataString(value.ToString());
                 // The two requests run one after another. If the first one throws, the second is
                 // skipped.
-                string answerlist = browser.DownloadString(DB.url + "add.php?lng=" + DB.sprache["lang"] + "&id=" + encoded);
-                string mailreturn = browser.DownloadString(DB.url + "mail.php?from=support@quiz.example&name=classiq&bf=Frage hinzufügen&msg=" + encoded);
+                browser.DownloadString(DB.url + "add.php?lng=" + DB.sprache["lang"] + "&id=" + encoded);
+                browser.DownloadString(DB.url + "mail.php?from=support@quiz.example&name=classiq&bf=Frage hinzufügen&msg=" + encoded);
             }
             catch
             { }

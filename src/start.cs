@@ -148,7 +148,6 @@ namespace zalvinia
         /// </summary>
         public bool DBCheck()
         {
-            bool res = true;
             if (!File.Exists("settings.ini"))
             {
                 Read_Lngfile(CultureInfo.CurrentCulture.TwoLetterISOLanguageName);
@@ -164,23 +163,23 @@ namespace zalvinia
                 catch { setini = true; }
                 try { _view = x["view"].InnerText.ToLower(); }
                 catch { setini = true; _view = KeysOrTextbox().ToLower(); }
-                try { repeats = x["repeats"].InnerText.ToLower().Equals("no") ? false : true; }
+                try { repeats = !x["repeats"].InnerText.ToLower().Equals("no"); }
                 catch { setini = true; }
                 try { limit = int.Parse(x["limit"].InnerText); }
                 catch { setini = true; }
                 try { _runde = int.Parse(x["round"].InnerText); }
                 catch { setini = true; }
-                try { sound2 = x["gamesounds"].InnerText.ToLower().Equals("yes") ? true : false; }
+                try { sound2 = x["gamesounds"].InnerText.ToLower().Equals("yes"); }
                 catch { setini = true; }
-                try { sound = x["sounds"].InnerText.ToLower().Equals("yes") ? true : false; }
+                try { sound = x["sounds"].InnerText.ToLower().Equals("yes"); }
                 catch { setini = true; }
-                try { update = x["update"].InnerText.ToLower().Equals("yes") ? true : false; }
+                try { update = x["update"].InnerText.ToLower().Equals("yes"); }
                 catch { setini = true; }
-                try { money = x["money"].InnerText.ToLower().Equals("no") ? false : true ; }
+                try { money = !x["money"].InnerText.ToLower().Equals("no"); }
                 catch { setini = true; }
             }
             if (setini) ini_create(sprache["lang"], _view, sound2 ? "yes" : "no", repeats ? "yes" : "no", limit.ToString(), _runde.ToString(), sound ? "yes" : "no", update ? "yes" : "no", money ? "yes" : "no");
-            return res;
+            return true;
         }
 
         /// <summary>
@@ -328,11 +327,11 @@ namespace zalvinia
                     else if (name.Equals("gametime")) { try { timeStart = Convert.ToDateTime(val); } catch { } }
                     else if (name.Equals("totaltime")) { try { timeTotal = TimeSpan.Parse(val); } catch { } }
                     else if (name.Equals("limit")) { try { limit = int.Parse(val); } catch { } }
-                    else if (name.Equals("repeats")) { try { repeats = val.ToLower().Equals("yes") ? true : false; } catch { } }
+                    else if (name.Equals("repeats")) { try { repeats = val.ToLower().Equals("yes"); } catch { } }
                     else if (name.Equals("error")) { try { buttonError = int.Parse(val.ToLower()); } catch { } }
-                    else if (name.Equals("tip50")) { try { btnShanti_visible = val.ToLower().Equals("yes") ? true : false; } catch { } }
-                    else if (name.Equals("qchange")) { try { btnQuestion_visible = val.ToLower().Equals("yes") ? true : false; } catch { } }
-                    else if (name.Equals("rating")) { try { mainform.runrang = val.ToLower().Equals("yes") ? true : false; } catch { } }
+                    else if (name.Equals("tip50")) { try { btnShanti_visible = val.ToLower().Equals("yes"); } catch { } }
+                    else if (name.Equals("qchange")) { try { btnQuestion_visible = val.ToLower().Equals("yes"); } catch { } }
+                    else if (name.Equals("rating")) { try { mainform.runrang = val.ToLower().Equals("yes"); } catch { } }
                     else if (name.Equals("iq")) { try { iq2 = val; } catch { } }
                     else if (name.Equals("totalmoney")) { try { total_money = int.Parse(val); } catch { } }
                     else if (name.Equals("qnumber")) { try { change_question = int.Parse(val); } catch { } }
@@ -403,7 +402,7 @@ namespace zalvinia
         {
             sprache = new Dictionary<string, string>();
             if (!lng.ToLower().Equals("ru") && !lng.ToLower().Equals("de")) lng = "en";
-            Stream s = _Assembly.GetManifestResourceStream("zalvinia." + lng.ToLower() + "");
+            Stream s = _Assembly.GetManifestResourceStream("zalvinia." + lng.ToLower());
             string line = string.Empty;
             StreamReader istream = new StreamReader(s);
             while (!istream.EndOfStream)
@@ -518,7 +517,7 @@ namespace zalvinia
                             }
                         }
                         catch { }
-                        System.Text.StringBuilder stb = new System.Text.StringBuilder();
+                        StringBuilder stb = new StringBuilder();
                         stb.AppendLine(sprache["lblRang"] + ":");
                         for (int i = list.Count - 1; i >= 0; i--)
                         {
@@ -602,15 +601,12 @@ namespace zalvinia
                 lblQuestion.Visible = true;
                 if (txtResult.Lines.Length > 1)
                 {
-                    string[] __lines = txtResult.Text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-                    string _lines = __lines[1].Trim();
-                    txtResult.Clear();
-                    txtResult.Text = _lines;
+                    txtResult.Text = txtResult.Text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries)[1].Trim();
                 }
                 txtQuestion.Visible = true;
                 btnShanti.Visible = btnShanti_visible;
                 btnQuestion.Visible = btnQuestion_visible;
-                btnError.Visible = (buttonError == 0) ? true : false;
+                btnError.Visible = buttonError == 0;
                 if (!Program.test._view.Equals("textbox"))
                 {
                     btnA.Visible = true;
@@ -676,7 +672,7 @@ namespace zalvinia
 
                 try
                 {
-                    string mn = down.DownloadString(url + "upd.php?lang=" + sprache["lang"]);
+                    down.DownloadString(url + "upd.php?lang=" + sprache["lang"]);
                     if (File.Exists(titel + ".dat")) File.Delete(titel + ".dat");
                 }
                 catch { }
@@ -892,8 +888,7 @@ namespace zalvinia
 
         public void Rang(string msg)
         {
-            Encoding en = Encoding.UTF8;
-            MemoryStream stream = new MemoryStream(en.GetBytes(msg));
+            MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(msg));
             stream.Seek(0, SeekOrigin.Begin);
             using (ZipFile z = new ZipFile())
             {
@@ -905,15 +900,14 @@ namespace zalvinia
 
         private string[] statistic()
         {
-            Stream _stream = this._stream("class.iq", false);
-            using (StreamReader strmr = new StreamReader(_stream))
+            using (StreamReader strmr = new StreamReader(_stream("class.iq", false)))
             {
                 iq = strmr.ReadToEnd().Trim();
             }
             string ergebnis = "";
             string[] file = iq.Split('|');
             //результат в текущей игре
-            int Gersult = int.Parse(System.Text.RegularExpressions.Regex.Match(txtResult.Text, "(?>[0-9]+)").Value);
+            int Gersult = int.Parse(Regex.Match(txtResult.Text, "(?>[0-9]+)").Value);
             //вычитываем то что уже было в игре.
             if (iq2.Contains("|")) Gersult -= int.Parse(iq2.Split('|')[0]);
             //очки в конечном варианте
@@ -921,7 +915,7 @@ namespace zalvinia
             //+1 пункт - 5 очков
             int Gratingfix = Gersult / hardIq;
             //результат за правильные ответы в текущей игре.
-            int yespoints = int.Parse(System.Text.RegularExpressions.Regex.Match(txtResult.Text, "(?>[0-9]+)", RegexOptions.RightToLeft).Value);
+            int yespoints = int.Parse(Regex.Match(txtResult.Text, "(?>[0-9]+)", RegexOptions.RightToLeft).Value);
             //вычитываем то что уже было в игре.
             if(iq2.Contains("|"))yespoints -= int.Parse(iq2.Split('|')[1]);
             //записываем в iq2
@@ -949,7 +943,7 @@ namespace zalvinia
             WebClient wc = new WebClient();
             wc.Encoding = Encoding.UTF8;
             string req = string.Format("{0}{1}/rang.php?go={2}\\{3}\r\n", url, sprache["lang"], Uri.EscapeDataString(iq), Uri.EscapeDataString(ergebnis.Trim()));
-            string ll = wc.DownloadString(req);
+            wc.DownloadString(req);
             //если файл существует, сохраняем локально.
             if (File.Exists("class.iq"))Rang(ergebnis);
             return new string[]{ergebnis,ratfin.ToString(),Granking.ToString(),Gersult.ToString(),Gratingfix.ToString()};
