@@ -521,8 +521,7 @@ namespace zalvinia
                         stb.AppendLine(sprache["lblRang"] + ":");
                         for (int i = list.Count - 1; i >= 0; i--)
                         {
-                            int a = list.Count - i;
-                            string s_a = a.ToString();
+                            string place = (list.Count - i).ToString();
                             for (int x = list.Values[i].Count - 1; x >= 0; x--)
                             {
                                 for (int y = list.Values[i].Values[x].Count - 1; y >= 0; y--)
@@ -531,10 +530,10 @@ namespace zalvinia
                                     {
                                         string[] res = s.Split('|');
                                         string name = res[0];
-                                        string lvl = res[5];
-                                        string score = res[6];
+                                        string points = res[5];
+                                        string games = res[6];
                                         string rate = res[7];
-                                        stb.AppendLine(string.Format(sprache["msgRangAll"],s_a,rate,name,lvl,score));
+                                        stb.AppendLine(string.Format(sprache["msgRangAll"],place,rate,name,points,games));
                                     }
                                 }
                             }
@@ -907,23 +906,23 @@ namespace zalvinia
             string ergebnis = "";
             string[] file = iq.Split('|');
             //результат в текущей игре
-            int Gersult = int.Parse(Regex.Match(txtResult.Text, "(?>[0-9]+)").Value);
+            int Gresult = int.Parse(Regex.Match(txtResult.Text, "(?>[0-9]+)").Value);
             //вычитываем то что уже было в игре.
-            if (iq2.Contains("|")) Gersult -= int.Parse(iq2.Split('|')[0]);
+            if (iq2.Contains("|")) Gresult -= int.Parse(iq2.Split('|')[0]);
             //очки в конечном варианте
-            int res = Gersult + int.Parse(file[5]);
+            int res = Gresult + int.Parse(file[5]);
             //+1 пункт - 5 очков
-            int Gratingfix = Gersult / hardIq;
-            //результат за правильные ответы в текущей игре.
-            int yespoints = int.Parse(Regex.Match(txtResult.Text, "(?>[0-9]+)", RegexOptions.RightToLeft).Value);
+            int Gratingfix = Gresult / hardIq;
+            //результат за неправильные ответы в текущей игре.
+            int nopoints = int.Parse(Regex.Match(txtResult.Text, "(?>[0-9]+)", RegexOptions.RightToLeft).Value);
             //вычитываем то что уже было в игре.
-            if(iq2.Contains("|"))yespoints -= int.Parse(iq2.Split('|')[1]);
+            if(iq2.Contains("|"))nopoints -= int.Parse(iq2.Split('|')[1]);
             //записываем в iq2
-            iq2 = (!iq2.Contains("|"))?Gersult + "|" + yespoints: (int.Parse(iq2.Split('|')[0].Trim()) + Gersult) + "|" + (int.Parse(iq2.Split('|')[1].Trim()) + yespoints);
+            iq2 = (!iq2.Contains("|"))?Gresult + "|" + nopoints: (int.Parse(iq2.Split('|')[0].Trim()) + Gresult) + "|" + (int.Parse(iq2.Split('|')[1].Trim()) + nopoints);
             //кол-во игр
             int games = int.Parse(file[6].Trim()) + ((_runde != tmpBingo.Count - (_runde * _versuch))? tmpBingo.Count - (_runde * _versuch) -1 : _runde);
             //конечный результат
-            int ratfin = Gersult - yespoints;
+            int ratfin = Gresult - nopoints;
             int Granking = int.Parse(file[7].Trim()) + ratfin;
             //фиксированный ранг
             if (file.Length == 8)
@@ -946,7 +945,7 @@ namespace zalvinia
             wc.DownloadString(req);
             //если файл существует, сохраняем локально.
             if (File.Exists("class.iq"))Rang(ergebnis);
-            return new string[]{ergebnis,ratfin.ToString(),Granking.ToString(),Gersult.ToString(),Gratingfix.ToString()};
+            return new string[]{ergebnis,ratfin.ToString(),Granking.ToString(),Gresult.ToString(),Gratingfix.ToString()};
         }
     }
 }
