@@ -260,10 +260,10 @@ namespace zalvinia
 
             this.tableLayoutPanel1.Dock = DockStyle.Fill;
             this.tableLayoutPanel1.ColumnCount = 3;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < this.tableLayoutPanel1.ColumnCount; i++)
                 this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.3f));
             this.tableLayoutPanel1.RowCount = 15;
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < this.tableLayoutPanel1.RowCount; i++)
                 this.tableLayoutPanel1.RowStyles.Add(i == 1 || i == 3 || i == 14 ? new RowStyle(SizeType.Percent, 33.3f) : new RowStyle(SizeType.AutoSize));
 
             this.lblCategory = this.Add(new Label { AutoSize = true }, "lblCategory", 0);
@@ -273,7 +273,7 @@ namespace zalvinia
             this.txtQuestion = this.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical }, "txtQuestion", 3);
             Button[] answers = { this.btnA = new Button(), this.btnB = new Button(), this.btnC = new Button(), this.btnD = new Button() };
             TextBox[] boxes = { this.txtA = new TextBox(), this.txtB = new TextBox(), this.txtC = new TextBox(), this.txtD = new TextBox() };
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < answers.Length; i++)
             {
                 // Tag holds the number that game.antwort() takes for the answer.
                 this.Add(answers[i], "btn" + "ABCD"[i], 4 + i).Tag = i + 1;
